@@ -30,3 +30,8 @@ public enum PixelType
 /// Television standard the display emulates.
 /// </summary>
 public enum TvSystem { PAL, NTSC }
+
+/// <summary>
+/// One Atari colour byte: high nibble hue, low nibble luminance.
+/// </summary>
+public readonly record struct AtariColor(byte Value);
