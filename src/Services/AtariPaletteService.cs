@@ -10,7 +10,7 @@ namespace RetroTools.Shared.Services;
 
 /// <summary>
 /// Keeps one 256-entry colour table per TV system, and CurrentSystem picks which one GetColor
-/// reads. Any byte is a valid index.
+/// reads unless a system is given. Any byte is a valid index.
 /// </summary>
 public static class AtariPaletteService
 {
@@ -34,15 +34,15 @@ public static class AtariPaletteService
         }
     }
 
-    public static Avalonia.Media.Color GetColor(AtariColor atariColor)
+    public static Avalonia.Media.Color GetColor(AtariColor atariColor, TvSystem? system = null)
     {
-        return GetColor(atariColor.Value);
+        return GetColor(atariColor.Value, system);
     }
 
-    public static Avalonia.Media.Color GetColor(byte val)
+    public static Avalonia.Media.Color GetColor(byte val, TvSystem? system = null)
     {
         if (!_isInitialized) Initialize();
-        return (CurrentSystem == TvSystem.PAL ? _palPalette : _ntscPalette)[val];
+        return ((system ?? CurrentSystem) == TvSystem.PAL ? _palPalette : _ntscPalette)[val];
     }
 
     public static void Initialize()

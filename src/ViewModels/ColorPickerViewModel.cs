@@ -24,12 +24,11 @@ public class ColorItemViewModel
     public ICommand SetPrimaryCommand { get; }
     public ICommand SetSecondaryCommand { get; }
 
-    public ColorItemViewModel(AtariColor color, Action<AtariColor> setPrimary, Action<AtariColor> setSecondary)
+    public ColorItemViewModel(AtariColor color, TvSystem system, Action<AtariColor> setPrimary, Action<AtariColor> setSecondary)
     {
         Color = color;
-        // The brush is fixed from the TV system current at construction and does not follow a
-        // later CurrentSystem change.
-        var c = AtariPaletteService.GetColor(color);
+        // The brush comes from the picker's TV system and does not follow a CurrentSystem change.
+        var c = AtariPaletteService.GetColor(color, system);
         Brush = new SolidColorBrush(c);
         HexCode = color.Value.ToString("X2");
         
@@ -47,6 +46,7 @@ public class ColorItemViewModel
 public class ColorPickerViewModel : ViewModelBase
 {
     private readonly Avalonia.Controls.Window _window;
+    private readonly TvSystem _system;
     private AtariColor _selectedColor;
     private AtariColor? _secondaryColor;
 
@@ -99,12 +99,12 @@ public class ColorPickerViewModel : ViewModelBase
 
     public bool IsDualMode => SecondaryColor != null;
 
-    public IBrush SelectedBrush => new SolidColorBrush(AtariPaletteService.GetColor(SelectedColor));
+    public IBrush SelectedBrush => new SolidColorBrush(AtariPaletteService.GetColor(SelectedColor, _system));
     public string SelectedHex => SelectedColor.Value.ToString("X2");
     public IBrush SelectedTextBrush => GetTextBrush(SelectedColor);
 
     public IBrush SecondaryBrush => SecondaryColor.HasValue 
-        ? new SolidColorBrush(AtariPaletteService.GetColor(SecondaryColor.Value)) 
+        ? new SolidColorBrush(AtariPaletteService.GetColor(SecondaryColor.Value, _system)) 
         : Brushes.Transparent;
     public string SecondaryHex => SecondaryColor.HasValue ? SecondaryColor.Value.Value.ToString("X2") : "";
     public IBrush SecondaryTextBrush => SecondaryColor.HasValue ? GetTextBrush(SecondaryColor.Value) : Brushes.Transparent;
@@ -115,7 +115,7 @@ public class ColorPickerViewModel : ViewModelBase
     /// </summary>
     public IBrush MixedBrush => !SecondaryColor.HasValue 
         ? Brushes.Transparent 
-        : new SolidColorBrush(AtariPaletteService.GetColor(new AtariColor((byte)(SelectedColor.Value | SecondaryColor.Value.Value))));
+        : new SolidColorBrush(AtariPaletteService.GetColor(new AtariColor((byte)(SelectedColor.Value | SecondaryColor.Value.Value)), _system));
     
     public string MixedHex => !SecondaryColor.HasValue 
         ? "" 
@@ -130,7 +130,7 @@ public class ColorPickerViewModel : ViewModelBase
     /// </summary>
     private IBrush GetTextBrush(AtariColor color)
     {
-        var c = AtariPaletteService.GetColor(color);
+        var c = AtariPaletteService.GetColor(color, _system);
         double luminance = (0.299 * c.R + 0.587 * c.G + 0.114 * c.B);
         return luminance > 128 ? Brushes.Black : Brushes.White;
     }
@@ -160,6 +160,7 @@ public class ColorPickerViewModel : ViewModelBase
         string secondaryLabel = "")
     {
         _window = window;
+        _system = system;
         // The title ends with the enum name, e.g. "... - PAL".
         WindowTitle = $"{Localization["ColorSelectionTitle"]} - {system}";
 
@@ -181,7 +182,7 @@ public class ColorPickerViewModel : ViewModelBase
             {
                 byte val = (byte)((l * 16) + hueBase);
                 var ac = new AtariColor(val);
-                Colors.Add(new ColorItemViewModel(ac, SetPrimary, SetSecondary));
+                Colors.Add(new ColorItemViewModel(ac, system, SetPrimary, SetSecondary));
             }
         }
 
