@@ -170,19 +170,18 @@ public class ColorPickerViewModel : ViewModelBase
         PrimaryLabel = primaryLabel;
         SecondaryLabel = secondaryLabel;
 
-        // Build palette (128 colors: 8 hues x 16 luminances)
-        // Hue is indices 0, 2, 4...
-        // Lum is indices 0, 1, 2 ... 15
-        for (int h = 0; h < 8; h++)
+        // Build palette (128 colors: 16 hues x 8 luminances)
+        // Lum is indices 0, 2, 4...
+        // Hue is indices 0, 1, 2 ... 15
+        for (int lum = 0; lum < 8; lum++)
         {
-            // Luminance fills the high nibble and h*2 the low nibble, so only even bytes appear,
-            // ordered hue by hue. For example, h=3 and l=5 give 5*16+6 = 0x56.
-            int hueBase = h * 2;
-            for (int l = 0; l < 16; l++)
+            // The hue fills the high nibble and lum*2 the low nibble, so only even bytes appear,
+            // ordered luminance by luminance. For example, lum=3 and hue=5 give 5*16+6 = 0x56.
+            int lumBase = lum * 2;
+            for (int hue = 0; hue < 16; hue++)
             {
-                byte val = (byte)((l * 16) + hueBase);
-                var ac = new AtariColor(val);
-                Colors.Add(new ColorItemViewModel(ac, system, SetPrimary, SetSecondary));
+                byte val = (byte)((hue * 16) + lumBase);
+                Colors.Add(new ColorItemViewModel(new AtariColor(val), system, SetPrimary, SetSecondary));
             }
         }
 
