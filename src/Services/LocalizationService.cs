@@ -28,7 +28,7 @@ public class LocalizationService : INotifyPropertyChanged
     /// <summary>
     /// Each language's display name comes from the "Language_Name" entry in its file.
     /// </summary>
-    public IEnumerable<LanguageInfo> AvailableLanguages => _languages.Select(l => new LanguageInfo(l.Key!, l.Value["Language_Name"]));
+    public IEnumerable<LanguageInfo> AvailableLanguages => _languages.Select(l => new LanguageInfo(l.Key, l.Value["Language_Name"]));
 
     public void LoadLanguages()
     {

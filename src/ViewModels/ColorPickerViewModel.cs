@@ -119,7 +119,7 @@ public class ColorPickerViewModel : ViewModelBase
     
     public string MixedHex => !SecondaryColor.HasValue 
         ? "" 
-        : new AtariColor((byte)(SelectedColor.Value | SecondaryColor.Value.Value)).Value.ToString("X2");
+        : (SelectedColor.Value | SecondaryColor.Value.Value).ToString("X2");
     
     public IBrush MixedTextBrush => !SecondaryColor.HasValue 
         ? Brushes.Transparent 
